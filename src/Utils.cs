@@ -22,7 +22,7 @@ namespace MXREF
 		/// <param name="input"> Text to send to the standard input, or a file path prefixed with '!'.</param>
 		internal static void Execute ( string command, string arguments, bool wait, string input)
 		{
-			Process cmd = new Process();
+			using Process cmd = new Process();
 			cmd.EnableRaisingEvents = false;
 			cmd.StartInfo.CreateNoWindow = true;
 			cmd.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
@@ -51,15 +51,24 @@ namespace MXREF
 				StreamWriter sw = cmd.StandardInput;
 
 				string line;
-				while ((line = tr.ReadLine()) != null)
+				try
 				{
-					sw.WriteLine(line);
+					while ((line = tr.ReadLine()) != null)
+					{
+						sw.WriteLine(line);
+					}
 				}
-
-				tr.Close();
+				finally
+				{
+					tr.Close();
+				}
 				// Closing the writer ends the child's standard input, which tells it that no more
 				// input is coming.
 				sw.Close();			
+			}
+			else
+			{
+				cmd.StandardInput.Close();
 			}
 
 			// Without waiting, the method returns once any input has been sent.

@@ -36,8 +36,8 @@ namespace MXREF.Tests
 			foreach (string input in new[] { null, "" })
 			{
 				File.Delete(output);
-				Utils.Execute("sh", "-c \"echo ran > '" + output + "'\"", true, input);
-				Assert.Equal(new[] { "ran" }, File.ReadAllLines(output));
+				Utils.Execute("sh", copy, true, input);
+				Assert.Empty(File.ReadAllLines(output));
 			}
 			Directory.Delete(dir, true);
 		}
