@@ -92,16 +92,16 @@ namespace MXREF
 			INetFwProfile profile = fwMgr.LocalPolicy.CurrentProfile;
 
 			Type typeFWOpenPort = Type.GetTypeFromProgID("HNetCfg.FWOpenPort");
-			INetFwOpenPort port2 = (INetFwOpenPort)Activator.CreateInstance(typeFWOpenPort);
+			INetFwOpenPort openPort = (INetFwOpenPort)Activator.CreateInstance(typeFWOpenPort);
 			// The port is opened to every remote address and added to the current firewall profile
 			// only.
-			port2.Scope = NET_FW_SCOPE_.NET_FW_SCOPE_ALL;
-			port2.Enabled = true;
-			port2.Name = name;
-			port2.Port = port;
-			port2.Protocol = NET_FW_IP_PROTOCOL_.NET_FW_IP_PROTOCOL_TCP;
+			openPort.Scope = NET_FW_SCOPE_.NET_FW_SCOPE_ALL;
+			openPort.Enabled = true;
+			openPort.Name = name;
+			openPort.Port = port;
+			openPort.Protocol = NET_FW_IP_PROTOCOL_.NET_FW_IP_PROTOCOL_TCP;
 
-			profile.GloballyOpenPorts.Add(port2);
+			profile.GloballyOpenPorts.Add(openPort);
 		}
 
 
