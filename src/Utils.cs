@@ -120,7 +120,6 @@ namespace MXREF
 			{
 				IPGlobalProperties properties = IPGlobalProperties.GetIPGlobalProperties();
 				System.Net.IPEndPoint[] ipep = properties.GetActiveTcpListeners();
-				TcpConnectionInformation[] connections = properties.GetActiveTcpConnections();
 
 				foreach (System.Net.IPEndPoint endpoint in ipep)
 				{
